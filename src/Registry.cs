@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public enum ClothType { batman, bimba, kilt, palombaro, templare, topolino }
-public enum ShopLocation { newCustomer, preSelector, sewing, washing, ironing}
 
 /// <summary>
 /// One garment handed in by a customer, tracked from scan to checkout.

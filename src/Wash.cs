@@ -167,7 +167,5 @@ public class Wash : MonoBehaviour
         }
     }
 }
-public enum ClothType { templare, topolino, bimba, kilt, palombaro, batman };
-
 public enum ShopLocation { newCustomer, preSelector, onSelector, wash, sew, iron }
 ;
