@@ -106,19 +106,19 @@ public class Selector : MonoBehaviour
             queueArella.PlaySound(SFXSelezione);
         }
 
-        if (!rightBT.active && rightBTd.active && normalRotation > 285 && normalRotation < 310)
+        if (!rightBT.active && rightBTd.active && normalRotation > 360 - 80 && normalRotation < 360 - 45)
         {
             queueArella.PlaySound(SFXSelezione);
         }
 
-        if (!leftBT.active && leftBTd.active && normalRotation > 50 && normalRotation < 70)
+        if (!leftBT.active && leftBTd.active && normalRotation > 45 && normalRotation < 75)
         {
             queueArella.PlaySound(SFXSelezione);
         }
 
         // This window straddles 0 degrees, so it is tested as two ranges joined by or.
         if (!upBT.active && upBTd.active) {
-            if (normalRotation > 345 || normalRotation < 15) {
+            if (normalRotation > 360 - 20 || normalRotation < 20) {
                 queueArella.PlaySound(SFXSelezione);
             }
         }

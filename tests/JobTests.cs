@@ -98,6 +98,7 @@ public class JobTests
         Arrive(iron: true);
         Turn(-4);
         Assert.True(scene.selector.leftBT.activeSelf);
+        Assert.Equal(1, Count("sound SFXSelezione"));
         Release();
         Assert.True(scene.iron.gameStart);
         Assert.Empty(scene.queueArella.queue);
