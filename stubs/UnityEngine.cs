@@ -157,7 +157,7 @@ namespace UnityEngine
         /// </summary>
         public Vector3 eulerAngles
         {
-            get => new Vector3((angles.x % 360 + 360) % 360, (angles.y % 360 + 360) % 360, (angles.z % 360 + 360) % 360);
+            get => new Vector3(Mathf.Wrap(angles.x), Mathf.Wrap(angles.y), Mathf.Wrap(angles.z));
             set => angles = value;
         }
 
@@ -236,13 +236,14 @@ namespace UnityEngine
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp(t, 0, 1);
         public static float Round(float f) => MathF.Round(f);
+        internal static float Wrap(float angle) => (angle % 360 + 360) % 360;
 
         /// <summary>
         /// Lerps the shorter way round the circle.
         /// </summary>
         public static float LerpAngle(float a, float b, float t)
         {
-            float delta = ((b - a) % 360 + 360) % 360;
+            float delta = Wrap(b - a);
             return Lerp(a, a + (delta > 180 ? delta - 360 : delta), t);
         }
     }

@@ -79,7 +79,7 @@ public class iTween : MonoBehaviour
             }
             from = Value;
             to = kind == "move" ? (Vector3)args["position"] : kind == "scale" ? from
-                : new Vector3(from.x, from.y, from.z + ((Number("z") - from.z) % 360 + 540) % 360 - 180);
+                : new Vector3(from.x, from.y, from.z + Mathf.Wrap(Number("z") - from.z + 180) - 180);
             if (kind == "scale")
             {
                 from = (Vector3)args["scale"];
