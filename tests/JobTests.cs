@@ -110,6 +110,20 @@ public class JobTests
     }
 
     [Fact]
+    public void SkipNeedsTwoGarmentsAndTheTillAGarmentWithNoJobLeft()
+    {
+        var cloth = Arrive(wash: true);
+        Turn(-9);
+        Assert.False(scene.selector.skipBT.activeSelf);
+        Release();
+        Turn(-5);
+        Assert.False(scene.selector.downBT.activeSelf);
+        Release();
+        Assert.Equal(new[] { cloth }, scene.queueArella.queue);
+        Assert.Equal(0, Registry.saldo);
+    }
+
+    [Fact]
     public void SkipMovesTheFrontGarmentToTheBack()
     {
         var first = Arrive(wash: true);
@@ -156,6 +170,19 @@ public class JobTests
         Assert.Equal(end - start + 1, cloth.totalTime, 3);
         Assert.False(cloth.needSew);
         Assert.Equal(new[] { cloth }, scene.queueArella.queue);
+    }
+
+    [Fact]
+    public void TurningPaddle2ShiftsThePathUnderTheNeedle()
+    {
+        Arrive(sew: true);
+        Turn(4);
+        Release();
+        scene.Run("turn Paddle2 -1");
+        scene.Run("press Paddle2");
+        scene.Run("wait 10");
+        var tears = scene.tailor.pathGO.GetComponentsInChildren<Strappo>();
+        Assert.Equal(new[] { true, false, true }, tears.Select(tear => tear.spriteRenderer.enabled));
     }
 
     [Fact]
