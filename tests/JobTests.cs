@@ -95,10 +95,13 @@ public class JobTests
     [Fact]
     public void TheDialLightsAButtonSendsTheGarmentAndABusyStationRefuses()
     {
-        Arrive(iron: true);
+        Arrive(wash: true, sew: true, iron: true);
+        Turn(4);
+        Turn(-4);
         Turn(-4);
         Assert.True(scene.selector.leftBT.activeSelf);
-        Assert.Equal(1, Count("sound SFXSelezione"));
+        // Up at rest, then right, up and left, each entered slowly from its edge.
+        Assert.Equal(4, Count("sound SFXSelezione"));
         Release();
         Assert.True(scene.iron.gameStart);
         Assert.Empty(scene.queueArella.queue);
