@@ -168,4 +168,3 @@ public class Wash : MonoBehaviour
     }
 }
 public enum ShopLocation { newCustomer, preSelector, onSelector, wash, sew, iron }
-;
