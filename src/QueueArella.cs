@@ -72,8 +72,7 @@ public class QueueArella : MonoBehaviour
 
     public void PlaySound(AudioClip audioClip) {
         // Each sound spawns its own SoundEle at the camera, so sounds can overlap.
-        SoundEle slef = Instantiate(soundEle, Camera.main.transform.position, Quaternion.identity);
-        slef.Setup(audioClip);
+        Instantiate(soundEle, Camera.main.transform.position, Quaternion.identity).Setup(audioClip);
     }
 
 }
