@@ -12,7 +12,7 @@ public class PaddleControl : MonoBehaviour
     public bool pressed;
     private float b13, b15;
 
-    private PaddleControl.PaddleOrientation lastPaddleOrientation;
+    private PaddleOrientation lastPaddleOrientation;
 
     public delegate void MoveEvent();
     public event MoveEvent onLeft;
@@ -53,7 +53,7 @@ public class PaddleControl : MonoBehaviour
         if (lastPaddleOrientation != paddleOrientation)
         {
             // A step of plus one, or minus three when wrapping from W to N, counts as right.
-            if ((int)paddleOrientation == (int)lastPaddleOrientation + 1 || (int)paddleOrientation == (int)lastPaddleOrientation - 3) {
+            if (paddleOrientation == lastPaddleOrientation + 1 || paddleOrientation == lastPaddleOrientation - 3) {
                 paddleMoveState = PaddleMoveState.MoveRight;
                 if (onRight != null)
                 {
@@ -63,7 +63,7 @@ public class PaddleControl : MonoBehaviour
 
             // A step of minus one, or plus three when wrapping from N to W, counts as left; a jump
             // of two fires neither.
-            if ((int)paddleOrientation == (int)lastPaddleOrientation - 1 || (int)paddleOrientation == (int)lastPaddleOrientation + 3)
+            if (paddleOrientation == lastPaddleOrientation - 1 || paddleOrientation == lastPaddleOrientation + 3)
             {
                 paddleMoveState = PaddleMoveState.MoveLeft;
                 if (onLeft != null)
